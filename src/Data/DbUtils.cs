@@ -1432,8 +1432,8 @@ namespace Kingdee.ERP.BI.Data
         public static ICommandBuilder GetCommandBuilder(DbDataAdapter adapter)
         {
             // Assumes the adapter is an OleDbDataAdapter; any other DbDataAdapter throws
-            // InvalidCastException.
-            return new OleDbCommandBuilder(adapter);
+            // ArgumentException.
+            return new Kingdee.ERP.BI.Common.CommandBuilder.OleDbCommandBuilder(adapter);
         }
 
 		#endregion

@@ -41,7 +41,7 @@ namespace Kingdee.ERP.BI.Common.Schedule
 									(ID, TaskName, StartAtTime,ConnectionString, Args)
 								VALUES (?, ?, ?, ?, ?)
 							";
-            DbHelper.RunCommand(SimpleSchedulerService.Instance.ConnectionString, CommandType.Text, sqlStr, paras);
+            DbUtils.RunCommand(SimpleSchedulerService.Instance.ConnectionString, sqlStr, paras);
         }
 
         internal static void Update(JobEntry jobEntry)
@@ -60,7 +60,7 @@ namespace Kingdee.ERP.BI.Common.Schedule
 							SET TaskName = ?, StartAtTime =?, Args = ? , ConnectionString = ?
 							where Id = ?
 							";
-            DbHelper.RunCommand(SimpleSchedulerService.Instance.ConnectionString, CommandType.Text, sqlStr, paras);
+            DbUtils.RunCommand(SimpleSchedulerService.Instance.ConnectionString, sqlStr, paras);
         }
 
         internal static bool Exist(Guid oid)
@@ -74,7 +74,7 @@ namespace Kingdee.ERP.BI.Common.Schedule
 							WHERE Id = ?
 				";
 
-            int count = (int)DbHelper.ExecuteScalar(SimpleSchedulerService.Instance.ConnectionString, CommandType.Text, sqlStr, paras);
+            int count = (int)DbUtils.RunScalarCommand(SimpleSchedulerService.Instance.ConnectionString, sqlStr, paras);
 
             // Any count above zero counts as existing.
             if (count > 0)
@@ -94,7 +94,8 @@ namespace Kingdee.ERP.BI.Common.Schedule
 							WHERE Id = ? 
 				";
            
-            DataTable table = DbHelper.ExecuteDataTable(SimpleSchedulerService.Instance.ConnectionString, CommandType.Text, sqlStr, paras);
+            DataTable table;
+            DbUtils.RunSelectCommand(SimpleSchedulerService.Instance.ConnectionString, sqlStr, out table, paras);
             // When no row has this id, the method returns null.
             if (table.Rows.Count == 0)
                 return null;
@@ -111,7 +112,7 @@ namespace Kingdee.ERP.BI.Common.Schedule
 								delete from HRMS_JobSchedulers
 									where Id = ?
 							";
-            DbHelper.RunCommand(SimpleSchedulerService.Instance.ConnectionString, CommandType.Text, sqlStr, paras);
+            DbUtils.RunCommand(SimpleSchedulerService.Instance.ConnectionString, sqlStr, paras);
         }
 
         /// <summary>
@@ -127,7 +128,8 @@ namespace Kingdee.ERP.BI.Common.Schedule
 					
 				";
 
-            DataTable table = DbHelper.ExecuteDataTable(SimpleSchedulerService.Instance.ConnectionString, CommandType.Text, sqlStr);
+            DataTable table;
+            DbUtils.RunSelectCommand(SimpleSchedulerService.Instance.ConnectionString, sqlStr, out table);
 
             // Rows come back ordered by StartAtTime. With no rows the method returns null rather
             // than an empty list, so callers must check for null.
