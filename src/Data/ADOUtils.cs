@@ -25,7 +25,7 @@ namespace Kingdee.ERP.BI.Data
 
 		public static ADODB.Recordset Excute(string strSqlCommand)
 		{
-			throw new Exception("TODO");
+			return DbUtils.GetRecordSet(DbUtils.ConnectionString, strSqlCommand);
 		}
 	}
 }
