@@ -160,7 +160,9 @@ namespace Kingdee.ERP.BI.Common
 		/// <param name="left">新二叉树左子树</param>
 		/// <param name="right">新二叉树右子树</param>
 		public void MakeTree(object element,BinaryTree left,BinaryTree right)
-		{}
+		{
+			m_root = new BinaryTreeNode(element, left.m_root, right.m_root);
+		}
 
 		/// <summary>
 		/// 将树分解
@@ -173,9 +175,11 @@ namespace Kingdee.ERP.BI.Common
 			// An empty tree throws before anything is detached.
 			if(m_root == null)
 				throw new Exception("Root is empty.");
-			// Assigning a by-value parameter does not reach the caller, and left and right are
-			// never filled; the net effect is only that this tree becomes empty.
+			// Assigning a by-value parameter does not reach the caller; left and right receive the
+			// root's two subtrees, and this tree becomes empty.
 			element = m_root.m_data;
+			left.m_root = m_root.m_leftChild;
+			right.m_root = m_root.m_rightChild;
 			m_root = null;
 		}
 	}
