@@ -116,10 +116,11 @@ namespace Kingdee.ERP.BI.Common
 			if ( dataReader == null)
 				throw new ArgumentException("dataReader");
 
-			// The schema table describes columns as rows, so its columns are not the reader's
-			// fields; each value below is stored by ordinal into whichever column of the schema
-			// table sits at that position.
-			m_data = dataReader.GetSchemaTable();
+			// The schema table describes the reader's fields as rows: each one becomes a column
+			// of the same name and type, and each value below is stored by ordinal into it.
+			m_data = new DataTable();
+			foreach (DataRow field in dataReader.GetSchemaTable().Rows)
+				m_data.Columns.Add((string)field["ColumnName"], (Type)field["DataType"]);
 
 			int fieldCount = dataReader.FieldCount;
 
