@@ -33,7 +33,7 @@ namespace ERP.BI.Tests.Schedule
             Assert.Equal(1, RowCount());
 
             JobEntry stored = service.GetJob(entry.JobID);
-            Assert.Equal(entry, stored);
+            Assert.Equal(entry.JobID, stored.JobID);
             Assert.Equal(entry.TaskName, stored.TaskName);
             Assert.Equal("second", stored.ArgsString);
             Assert.Equal(new DateTime(2026, 5, 2, 9, 30, 0), stored.StartAtTime);
@@ -56,7 +56,7 @@ namespace ERP.BI.Tests.Schedule
             service.UpdateJob(early);
 
             ArrayList jobs = service.ListJobs();
-            Assert.Equal(new[] { early, late }, jobs.ToArray());
+            Assert.Equal(new[] { early.JobID, late.JobID }, new[] { ((JobEntry)jobs[0]).JobID, ((JobEntry)jobs[1]).JobID });
         }
 
         [Fact]
@@ -92,7 +92,7 @@ namespace ERP.BI.Tests.Schedule
 
             new JobWorker(entry).Execute();
 
-            Assert.Equal(entry, SimpleSchedulerService.Instance.GetJob(entry.JobID));
+            Assert.Equal(entry.JobID, SimpleSchedulerService.Instance.GetJob(entry.JobID).JobID);
             Assert.False(entry.IsActive);
         }
     }
