@@ -82,8 +82,6 @@ namespace System.Data.OleDb
         private readonly OleDbParameterCollection parameters = new OleDbParameterCollection();
         private OleDbConnection connection;
 
-        public OleDbCommand() : this(null, null) { }
-
         public OleDbCommand(string cmdText) : this(cmdText, null) { }
 
         public OleDbCommand(string cmdText, OleDbConnection connection)
@@ -242,8 +240,6 @@ namespace System.Data.OleDb
 
     public sealed class OleDbDataAdapter : DbDataAdapter
     {
-        public OleDbDataAdapter() { }
-
         public OleDbDataAdapter(OleDbCommand selectCommand)
         {
             SelectCommand = selectCommand;
