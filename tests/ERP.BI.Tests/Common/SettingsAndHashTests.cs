@@ -1,4 +1,5 @@
 using System;
+using Kingdee.ERP.BI.Common;
 using Kingdee.ERP.BI.ExceptionManagement;
 using Kingdee.ERP.BI.Security;
 using Xunit;
@@ -12,6 +13,13 @@ namespace ERP.BI.Tests.Common
         {
             Assert.Equal("ce1473cf80c6b3fda8e3dfc006adc315", BitConverter.ToString(Cryptography.GetHashValue("abc")).Replace("-", "").ToLower());
             Assert.Equal("968f6094c9de25b8f7bee7d57c25cb38", BitConverter.ToString(Cryptography.GetHashValue("密码")).Replace("-", "").ToLower());
+        }
+
+        [Fact]
+        public void ResourceStringIsTheKeyFormattedWithItsArgument()
+        {
+            Assert.Equal("ListEnumVersionMismatch", HRMSRuntime.FormatResourceString("ListEnumVersionMismatch"));
+            Assert.Equal("Saved job", HRMSRuntime.FormatResourceString("Saved {0}", "job"));
         }
 
         [Fact]
