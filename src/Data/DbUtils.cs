@@ -1497,11 +1497,11 @@ namespace Kingdee.ERP.BI.Data
             try
             {
                 str = oldValue.ToString();
-                // Values printed without a decimal point are whole numbers, so they are rounded
-                // directly with nothing appended.
-                if (str.IndexOf(".") >= 0)
+                // Values printed with no more decimals than index need no rounding, so they are
+                // rounded directly with nothing appended: 2.3 stays 2.3 at index 2.
+                if (str.IndexOf(".") >= 0 && str.Length - str.IndexOf(".") - 1 > index)
                 {
-                    // Appending "1" to a value that already has a decimal point turns an exact
+                    // Appending "1" to a value with more decimals than index turns an exact
                     // half at the rounding position into slightly more than a half, so Math.Round
                     // (banker's rounding by default) rounds it up: 2.345 becomes 2.3451, which
                     // rounds to 2.35 at index 2 instead of 2.34.

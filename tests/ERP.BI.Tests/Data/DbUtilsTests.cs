@@ -86,6 +86,8 @@ namespace ERP.BI.Tests.Data
             Assert.Equal(2.35m, DbUtils.KDRound(2.345m, 2));
             Assert.Equal(2.34m, DbUtils.KDRound(2.344m, 2));
             Assert.Equal(-2.35m, DbUtils.KDRound(-2.345m, 2));
+            Assert.Equal(2.3m, DbUtils.KDRound(2.3m, 2));
+            Assert.Equal(1.25m, DbUtils.KDRound(1.25m, 3));
             Assert.Equal(3m, DbUtils.KDRound(3m, 0));
             Assert.Throws<ArgumentOutOfRangeException>(() => DbUtils.KDRound(1.5m, 29));
         }

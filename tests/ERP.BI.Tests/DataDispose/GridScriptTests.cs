@@ -25,7 +25,8 @@ namespace ERP.BI.Tests.DataDispose
         public void SingleRecordPairsLabelAndValueForEachShownColumn()
         {
             KDGridCellCollection cells = new KDGridCellCollection();
-            cells.RWs = "Id=0\nName=1";
+            // Names in RWs match columns in any case: "id=0" hides Id.
+            cells.RWs = "id=0\nName=1";
             cells.Heads = "No.|Title";
             cells.FTypes = "Name=CT_TEXT";
             cells.Texts = "Name=default";
@@ -52,6 +53,7 @@ namespace ERP.BI.Tests.DataDispose
             cells.Heads = "No.|Title";
             cells.Widths = "10|20";
             cells.Texts = "Name=first\vName=second";
+            cells.Aligns = "Name=LEFT_CENTER\nQty=RIGHT_CENTER";
             cells.SetMatrixRec(Orders());
 
             Assert.Equal(3, cells.Rows);
@@ -67,6 +69,7 @@ namespace ERP.BI.Tests.DataDispose
             Assert.Contains("dict.celldata[4].value = 'it\\u0027s\\u0009';", script);
             Assert.Contains("dict.facerows=3;\ndict.facecols=3;", script);
             Assert.Contains("dict.ColWidth='10|20';", script);
+            Assert.Contains("dict.ColAlign='Name=LEFT_CENTER\\u000aQty=RIGHT_CENTER';", script);
         }
 
         [Fact]

@@ -349,7 +349,7 @@ namespace Zalvolia.ERP.BI.Common.DataDispose
             // for Name and defVal for Qty.
             string retStr = defVal;
             //首先在参数中找到colname
-            int pos = Values.IndexOf(ColName);
+            int pos = Values.ToLower().IndexOf(ColName.ToLower());
             if (pos < 0)
                 return retStr;
             string[] tmpArr;

@@ -242,7 +242,7 @@ namespace Zalvolia.ERP.BI.Common.DataDispose
 			// Rows and Cols are set by SetMatrixRec; without it both are written as 0.
 			sb.Append("dict.facerows="+KDCelCol.Rows.ToString()+";\ndict.facecols="+KDCelCol.Cols.ToString()+";\n");
 			sb.Append("dict.ColWidth='"+KDCelCol.Widths.ToString()+"';\n");
-			sb.Append("dict.ColAlign='"+KDCelCol.Aligns.ToString()+"';\n");
+			sb.Append("dict.ColAlign='"+EscapeJsString(KDCelCol.Aligns)+"';\n");
 
 			retJScript=sb.ToString();
 			sb = null;
