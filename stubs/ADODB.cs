@@ -33,6 +33,7 @@ namespace ADODB
         CursorLocationEnum CursorLocation { get; set; }
         void Open(string ConnectionString, string UserID, string Password, int Options);
         Recordset Execute(string CommandText, out object RecordsAffected, int Options);
+        void Close();
     }
 
     public class ConnectionClass : Connection
@@ -63,6 +64,14 @@ namespace ADODB
                 RecordsAffected = reader.RecordsAffected;
                 return recordset;
             }
+        }
+
+        public void Close()
+        {
+            if (connection == null)
+                throw new InvalidOperationException("The connection is not open.");
+            connection.Close();
+            connection = null;
         }
     }
 
@@ -109,12 +118,16 @@ namespace ADODB
             position++;
         }
 
+        /// <summary>
+        /// A move past the last record leaves the recordset at EOF; one that starts at EOF, or goes
+        /// before the first record, throws.
+        /// </summary>
         public void Move(int NumRecords, BookmarkEnum Start)
         {
             int target = position + NumRecords;
-            if (target < 0 || target > rows.Count)
-                throw new ArgumentOutOfRangeException("NumRecords", "The move goes past the end of the recordset.");
-            position = target;
+            if (target < 0 || (EOF && NumRecords > 0))
+                throw new InvalidOperationException("Either BOF or EOF is True.");
+            position = Math.Min(target, rows.Count);
         }
 
         internal object ValueAt(int index)

@@ -5,6 +5,8 @@
 //   (Data Source, Initial Catalog, User ID, Password) go to MySqlConnector as they are;
 // - text commands bind their parameters to `?` by position, stored procedures by name;
 // - `SELECT TOP n ...` is sent as `SELECT ... LIMIT n`;
+// - SQL Server reads a backslash in a quoted literal as itself and MariaDB as an escape, so each
+//   backslash inside the text's single-quoted literals is doubled;
 // - SQL Server returns COUNT(*) as int and MariaDB as bigint, so a COUNT query's scalar is handed
 //   back as Int32.
 using System;
@@ -78,6 +80,7 @@ namespace System.Data.OleDb
     public sealed class OleDbCommand : DbCommand
     {
         private static readonly Regex TopQuery = new Regex(@"^(\s*SELECT\s+)TOP\s+(\d+)\s+(.*?)[\s;]*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex QuotedLiteral = new Regex(@"'(?:[^']|'')*'");
         private static readonly Regex CountQuery = new Regex(@"^\s*SELECT\s+COUNT\s*\(", RegexOptions.IgnoreCase);
         private readonly OleDbParameterCollection parameters = new OleDbParameterCollection();
         private OleDbConnection connection;
@@ -139,7 +142,7 @@ namespace System.Data.OleDb
         private MySqlCommand ToMySql()
         {
             bool procedure = CommandType == CommandType.StoredProcedure;
-            string text = procedure ? CommandText : TopQuery.Replace(CommandText, "$1$3 LIMIT $2");
+            string text = procedure ? CommandText : QuotedLiteral.Replace(TopQuery.Replace(CommandText, "$1$3 LIMIT $2"), m => m.Value.Replace(@"\", @"\\"));
             MySqlCommand command = new MySqlCommand(text, connection.Inner, (MySqlTransaction)DbTransaction);
             command.CommandType = CommandType;
             command.CommandTimeout = CommandTimeout;

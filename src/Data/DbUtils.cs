@@ -176,7 +176,7 @@ namespace Kingdee.ERP.BI.Data
             }
 
             // Skips pageIndex * pageSize rows from the first row, e.g. page 2 of size 50 starts at
-            // row 100 (zero-based); moving past the end can throw.
+            // row 100 (zero-based); moving past the end leaves the recordset at EOF.
             adoRecordSet.Move(pageIndex * pageSize, ADODB.BookmarkEnum.adBookmarkCurrent);
 
             // Stops adding once EOF is reached, so the last page may have fewer than pageSize rows

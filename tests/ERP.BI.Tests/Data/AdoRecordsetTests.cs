@@ -28,6 +28,7 @@ namespace ERP.BI.Tests.Data
             Assert.Equal(new object[] { 3, 4 }, new[] { page.Rows[0]["Id"], page.Rows[1]["Id"] });
             DataTable last = DbUtils.ConvertToDataTable(DbUtils.GetRecordSet(TestDatabase.ConnectionString, "SELECT Id FROM T_Ledger ORDER BY Id"), 2, 2);
             Assert.Equal(5, Assert.Single(last.Rows.Cast<DataRow>())["Id"]);
+            Assert.Empty(DbUtils.ConvertToDataTable(DbUtils.GetRecordSet(TestDatabase.ConnectionString, "SELECT Id FROM T_Ledger ORDER BY Id"), 3, 2).Rows);
         }
 
         [Fact]
@@ -46,6 +47,7 @@ namespace ERP.BI.Tests.Data
             object affected;
             connection.Open(TestDatabase.ConnectionString, "", "", 0);
             Assert.Equal("e", connection.Execute("SELECT Item FROM T_Ledger WHERE Id = 5", out affected, 0).Fields[0].Value);
+            connection.Close();
 
             ADODB.Recordset recordset = ADOUtils.Excute("SELECT Item FROM T_Ledger WHERE Id = 2");
             Assert.Equal("Item", recordset.Fields[0].Name);

@@ -54,6 +54,8 @@ namespace ERP.BI.Tests.Data
             int first = Insert("Ann", null);
             int second = Insert("Bob", "night shift");
             Assert.True(second > first);
+            // SQL Server reads the backslash as itself, so the quote stays inside the key.
+            db.Delete("\\' OR 1=1 -- ");
 
             DataTable table = db.GetEntityData(first.ToString());
             table.Rows[0]["Remark"] = "day shift";
