@@ -170,13 +170,13 @@ namespace Kingdee.ERP.BI.Common
 		/// <param name="element">根结点的数据值</param>
 		/// <param name="left">根结点的左子树</param>
 		/// <param name="right">根结点的右子树</param>
-		public void BreakTree(object element, BinaryTree left,BinaryTree right)
+		public void BreakTree(out object element, BinaryTree left,BinaryTree right)
 		{
 			// An empty tree throws before anything is detached.
 			if(m_root == null)
 				throw new Exception("Root is empty.");
-			// Assigning a by-value parameter does not reach the caller; left and right receive the
-			// root's two subtrees, and this tree becomes empty.
+			// element receives the root's data, left and right the root's two subtrees, and this
+			// tree becomes empty.
 			element = m_root.m_data;
 			left.m_root = m_root.m_leftChild;
 			right.m_root = m_root.m_rightChild;

@@ -22,10 +22,13 @@ namespace Kingdee.ERP.BI.Common.Schedule
             // empty.
             get
             {
-                if (queue.Count > 0)
-                    return (JobEntry)queue[0];
-                else
-                    return null;
+                lock (this)
+                {
+                    if (queue.Count > 0)
+                        return (JobEntry)queue[0];
+                    else
+                        return null;
+                }
             }
         }
 
@@ -60,8 +63,11 @@ namespace Kingdee.ERP.BI.Common.Schedule
         {
             // The copy is shallow, so entries are shared with the queue. An empty queue gives
             // null, not an empty list.
-            if (queue != null && queue.Count > 0)
-                return (ArrayList)queue.Clone();
+            lock (this)
+            {
+                if (queue != null && queue.Count > 0)
+                    return (ArrayList)queue.Clone();
+            }
             return null;
         }
 
@@ -131,10 +137,13 @@ namespace Kingdee.ERP.BI.Common.Schedule
         public virtual void UpdateQueue(JobEntry je)
         {
             // The matching entry is removed and je is not added back.
-            if (queue.Contains(je))
+            lock (this)
             {
-                queue.Remove(je);
-                SortQueue();
+                if (queue.Contains(je))
+                {
+                    queue.Remove(je);
+                    SortQueue();
+                }
             }
         }
 

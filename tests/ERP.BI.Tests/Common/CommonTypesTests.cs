@@ -36,15 +36,18 @@ namespace ERP.BI.Tests.Common
             Assert.False(tree.IsEmpty());
 
             BinaryTree left = new BinaryTree(), right = new BinaryTree();
-            tree.BreakTree(null, left, right);
+            object element;
+            tree.BreakTree(out element, left, right);
+            Assert.Equal("root", element);
             Assert.True(tree.IsEmpty());
             Assert.False(left.IsEmpty());
             Assert.True(right.IsEmpty());
 
             BinaryTree leafLeft = new BinaryTree(), leafRight = new BinaryTree();
-            left.BreakTree(null, leafLeft, leafRight);
+            left.BreakTree(out element, leafLeft, leafRight);
+            Assert.Equal("leaf", element);
             Assert.True(leafLeft.IsEmpty() && leafRight.IsEmpty() && left.IsEmpty());
-            Assert.Throws<Exception>(() => left.BreakTree(null, leafLeft, leafRight));
+            Assert.Throws<Exception>(() => left.BreakTree(out element, leafLeft, leafRight));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Threading.Tasks;
 using Kingdee.ERP.BI.Common.Schedule;
 using Xunit;
 
@@ -66,6 +67,22 @@ namespace ERP.BI.Tests.Schedule
             Assert.Same(second, queue.Next);
             queue.Remove(At(5));
             Assert.Single(queue.List());
+        }
+
+        [Fact]
+        public void UpdateQueueWaitsWhileAnotherThreadHoldsTheQueue()
+        {
+            JobQueue queue = new JobQueue();
+            JobEntry first = At(1);
+            queue.Add(first);
+            Task update;
+            lock (queue)
+            {
+                update = Task.Run(() => queue.UpdateQueue(first));
+                Assert.False(update.Wait(300));
+            }
+            update.Wait();
+            Assert.Null(queue.Next);
         }
     }
 }
