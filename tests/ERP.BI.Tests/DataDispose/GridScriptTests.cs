@@ -70,6 +70,10 @@ namespace ERP.BI.Tests.DataDispose
             Assert.Contains("dict.facerows=3;\ndict.facecols=3;", script);
             Assert.Contains("dict.ColWidth='10|20';", script);
             Assert.Contains("dict.ColAlign='Name=LEFT_CENTER\\u000aQty=RIGHT_CENTER';", script);
+
+            KDGridCellCollection bare = new KDGridCellCollection();
+            bare.SetMatrixRec(Orders());
+            Assert.Equal(new[] { "Id", "0" }, new[] { bare[0].Value, bare[0].Width });
         }
 
         [Fact]

@@ -429,9 +429,10 @@ namespace Zalvolia.ERP.BI.Common.DataDispose
             string retVal = defVal;
             try
             {
-                // An index past the end of Heads falls back to defVal, which callers pass as the
-                // column name.
-                retVal = this.Heads.Split(Convert.ToChar("|"))[Col].ToString();
+                // An empty Heads, or an index past its end, falls back to defVal, which callers
+                // pass as the column name.
+                if (this.Heads.Length > 0)
+                    retVal = this.Heads.Split(Convert.ToChar("|"))[Col].ToString();
             }
             catch
             {
@@ -446,9 +447,10 @@ namespace Zalvolia.ERP.BI.Common.DataDispose
             string retVal = defVal;
             try
             {
-                // Widths is indexed the same way, by DataTable column ordinal; missing entries
-                // give the default "0".
-                retVal = this.Widths.Split(Convert.ToChar("|"))[Col].ToString();
+                // Widths is indexed the same way, by DataTable column ordinal; an empty Widths
+                // and missing entries give the default "0".
+                if (this.Widths.Length > 0)
+                    retVal = this.Widths.Split(Convert.ToChar("|"))[Col].ToString();
             }
             catch
             {
