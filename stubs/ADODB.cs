@@ -99,6 +99,14 @@ namespace ADODB
 
         public Fields Fields { get; private set; }
 
+        /// <summary>
+        /// No move here goes before the first record, so BOF is true only when there is none.
+        /// </summary>
+        public bool BOF
+        {
+            get { return rows.Count == 0; }
+        }
+
         public bool EOF
         {
             get { return position >= rows.Count; }

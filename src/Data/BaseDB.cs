@@ -315,10 +315,9 @@ namespace Kingdee.ERP.BI.Data
                 // commands. The base Get*Command methods return null, so a subclass that overrides
                 // none of them leaves the statements for the builder to supply.
                 cb = DbUtils.GetCommandBuilder(adp);
-                // Only the first row's state decides whether the key handler is attached. In a
-                // table that mixes states, a later Added row sets CurrentKeyValue only when row 0
-                // is also Added.
-                if (table.Rows[0].RowState == DataRowState.Added)
+                // The key handler is attached when any row is Added, and sets CurrentKeyValue as
+                // each row is saved; a table with no rows saves nothing.
+                if (table.Select("", "", DataViewRowState.Added).Length > 0)
                 {
                     ((OleDbDataAdapter)adp).RowUpdated += new OleDbRowUpdatedEventHandler(OnRowUpdated);
                 }
@@ -333,8 +332,8 @@ namespace Kingdee.ERP.BI.Data
             }
             finally 
             { 
-                conn.Close();
-                cb.Dispose();
+                if (conn != null) conn.Close();
+                if (cb != null) cb.Dispose();
             }
         }
 

@@ -39,16 +39,19 @@ namespace Kingdee.ERP.BI.Data
 
             public static DataTable ConvertToDataTable(ADODB.Recordset adoRecordSet)
             {
-                // MoveFirst throws on an empty recordset, so an empty result cannot be converted.
-                adoRecordSet.MoveFirst();
+                // MoveFirst throws on an empty recordset (BOF and EOF both true), which gives an
+                // empty table.
+                if (!(adoRecordSet.BOF && adoRecordSet.EOF))
+                    adoRecordSet.MoveFirst();
 
                 DataTable dt = new DataTable();
                 for (int i = 0; i < adoRecordSet.Fields.Count; i++)
                 {
                     string fieldName = adoRecordSet.Fields[i].Name;
-                    // Column types come from the first row's values; a DBNull there makes that
-                    // column type DBNull, and later non-null values will then fail to store.
-                    Type type = adoRecordSet.Fields[i].Value.GetType();
+                    // Column types come from the first row's values; a DBNull there, or no row at
+                    // all, gives an object column, which takes any later value.
+                    object value = adoRecordSet.EOF ? DBNull.Value : adoRecordSet.Fields[i].Value;
+                    Type type = value is DBNull ? typeof(object) : value.GetType();
                     dt.Columns.Add(fieldName, type);
                 }
 
@@ -160,7 +163,9 @@ namespace Kingdee.ERP.BI.Data
 
         public static DataTable ConvertToDataTable(ADODB.Recordset adoRecordSet, int pageIndex, int pageSize)
         {
-            adoRecordSet.MoveFirst();
+            // An empty recordset has no first record to move to; it gives an empty page.
+            if (!(adoRecordSet.BOF && adoRecordSet.EOF))
+                adoRecordSet.MoveFirst();
 
             DataTable dt = new DataTable();
             DataRow dr;
@@ -177,7 +182,8 @@ namespace Kingdee.ERP.BI.Data
 
             // Skips pageIndex * pageSize rows from the first row, e.g. page 2 of size 50 starts at
             // row 100 (zero-based); moving past the end leaves the recordset at EOF.
-            adoRecordSet.Move(pageIndex * pageSize, ADODB.BookmarkEnum.adBookmarkCurrent);
+            if (!adoRecordSet.EOF)
+                adoRecordSet.Move(pageIndex * pageSize, ADODB.BookmarkEnum.adBookmarkCurrent);
 
             // Stops adding once EOF is reached, so the last page may have fewer than pageSize rows
             // and a page past the end has none.
@@ -639,8 +645,8 @@ namespace Kingdee.ERP.BI.Data
         }
 
         /// <summary>
-        /// Unlike the overload with a default, DBNull and int values here are handled differently;
-        /// DBNull throws, and null throws NullReferenceException in the error message.
+        /// Unlike the overload with a default, DBNull here throws, and null throws
+        /// NullReferenceException in the error message.
         /// </summary>
         public static Int64 GetInt64Value(object inValue)
         {
@@ -657,9 +663,6 @@ namespace Kingdee.ERP.BI.Data
             else
                 throw new Exception("Can not Convert." + inValue.GetType().FullName +" long");
         }
-        /// <summary>
-        /// This overload has no int branch, so an Int32 value throws.
-        /// </summary>
         public static Int64 GetInt64Value(object inValue, Int64 defaultValue)
         {
             if (Convert.IsDBNull(inValue))
@@ -668,6 +671,8 @@ namespace Kingdee.ERP.BI.Data
                 return (Int64)inValue;
             else if (inValue is decimal)
                 return Convert.ToInt64((decimal)inValue);
+            else if (inValue is int)
+                return Convert.ToInt64((int)inValue);
             else if (inValue is Int16)
                 return Convert.ToInt64((Int16)inValue);
             else if (inValue is string)
@@ -780,13 +785,12 @@ namespace Kingdee.ERP.BI.Data
                 throw new Exception("Can not Convert." + inValue.GetType().FullName + " short");
         }
 
-        /// <summary>
-        /// This overload does not accept a byte value, so a byte column throws.
-        /// </summary>
         public static byte GetByteValue(object inValue, byte defaultValue)
         {
             if (inValue == null || Convert.IsDBNull(inValue))
                 return defaultValue;
+            else if (inValue is byte)
+                return (byte)inValue;
             else if (inValue is Int16)
                 return (byte)(Int16)inValue;
             else if (inValue is Int32)
@@ -934,9 +938,6 @@ namespace Kingdee.ERP.BI.Data
             else throw new Exception("Can not convert to Boolean," + inValue.GetType().ToString());
         }
 
-        /// <summary>
-        /// This overload has no Int32 branch, so an int value throws.
-        /// </summary>
         public static bool GetBooleanValue(object inValue, bool defaultValue)
         {
             if (Convert.IsDBNull(inValue))
@@ -947,6 +948,11 @@ namespace Kingdee.ERP.BI.Data
                 return (bool)inValue;
             else if (inValue is Int16)
                 if ((short)inValue == 1)
+                    return true;
+                else
+                    return false;
+            else if (inValue is Int32)
+                if ((int)inValue == 1)
                     return true;
                 else
                     return false;
@@ -1040,8 +1046,8 @@ namespace Kingdee.ERP.BI.Data
 
         public static void RunSelectCommand(string connectionString, string commandString, out IDataReader datareader)
         {
-            // The connection is not closed here because the returned reader still needs it; the
-            // caller must close the reader and the connection.
+            // The connection is not closed here because the returned reader still needs it;
+            // closing the reader closes the connection.
             IDbCommand selectCommand = null;
             OleDbConnection dbConnection = GetConnection(connectionString);
             selectCommand = new OleDbCommand(commandString, dbConnection);
@@ -1051,7 +1057,7 @@ namespace Kingdee.ERP.BI.Data
                 selectCommand.Connection.Open();
             // SequentialAccess means columns must be read in order, and large values streamed;
             // reading an earlier column after a later one fails.
-            datareader = selectCommand.ExecuteReader(CommandBehavior.SequentialAccess);
+            datareader = selectCommand.ExecuteReader(CommandBehavior.SequentialAccess | CommandBehavior.CloseConnection);
             // Disposing the command does not close the reader or its connection.
             selectCommand.Dispose();
         }
@@ -1075,7 +1081,7 @@ namespace Kingdee.ERP.BI.Data
 
             if (selectCommand.Connection.State != ConnectionState.Open)
                 selectCommand.Connection.Open();
-            datareader = selectCommand.ExecuteReader(CommandBehavior.SequentialAccess);
+            datareader = selectCommand.ExecuteReader(CommandBehavior.SequentialAccess | CommandBehavior.CloseConnection);
             selectCommand.Dispose();
         }
 
@@ -1452,18 +1458,17 @@ namespace Kingdee.ERP.BI.Data
             {
                 char c = s[i];
 
-                // Only characters above 255 are escaped, so Latin-1 characters such as é pass
-                // through unchanged and are not UTF-8 encoded.
-                if (c >= 0 && c <= 255)
+                // ASCII characters pass through unchanged; the others, such as é and 中, are
+                // UTF-8 encoded.
+                if (c >= 0 && c <= 127)
                 {
                     builder.Append(c.ToString());
                 }
                 else
                 {
-                    // A surrogate half passed alone is not a valid character, so each half of a
-                    // pair is encoded separately (as a replacement character) rather than as one
-                    // code point.
-                    byte[] bts = System.Text.Encoding.UTF8.GetBytes(c.ToString());
+                    // A surrogate pair is encoded together, as the one code point it stands for.
+                    string ch = char.IsHighSurrogate(c) && i + 1 < s.Length ? s.Substring(i++, 2) : c.ToString();
+                    byte[] bts = System.Text.Encoding.UTF8.GetBytes(ch);
 
                     foreach (byte b in bts)
                     {
@@ -1471,7 +1476,7 @@ namespace Kingdee.ERP.BI.Data
                         // A byte is never negative in C#, so this adjustment never applies.
                         if (i1 < 0) i1 = i1 + 256;
                         // "X" drops leading zeros, so a byte below 0x10 gives a single hex digit;
-                        // UTF-8 bytes for characters above 255 are always 0x80 or higher, so here
+                        // UTF-8 bytes for characters above 127 are always 0x80 or higher, so here
                         // each escape is two digits, e.g. 中 becomes %E4%B8%AD.
                         builder.Append("%" + i1.ToString("X"));
                     }
@@ -1496,7 +1501,7 @@ namespace Kingdee.ERP.BI.Data
             decimal newValue;
             try
             {
-                str = oldValue.ToString();
+                str = oldValue.ToString(NumberFormatInfo.InvariantInfo);
                 // Values printed with no more decimals than index need no rounding, so they are
                 // rounded directly with nothing appended: 2.3 stays 2.3 at index 2.
                 if (str.IndexOf(".") >= 0 && str.Length - str.IndexOf(".") - 1 > index)
@@ -1506,10 +1511,9 @@ namespace Kingdee.ERP.BI.Data
                     // (banker's rounding by default) rounds it up: 2.345 becomes 2.3451, which
                     // rounds to 2.35 at index 2 instead of 2.34.
                     str = str + "1"; //对793.765411;进行舍入，它的decimal字符串是：793.7654110000000000000000000,有理数先取一位，统一成x.xxx1的形式。
-                    // decimal.Parse uses the current culture here while ToString also used it, so
-                    // the round trip relies on both agreeing; if parsing throws, the catch below
-                    // handles it.
-                    newValue = decimal.Parse(str);
+                    // ToString and decimal.Parse both use the invariant culture, so the point is
+                    // found whatever the current culture's decimal separator.
+                    newValue = decimal.Parse(str, NumberFormatInfo.InvariantInfo);
                     // Math.Round throws for an index below 0 or above 28; the catch then retries
                     // with the same index and throws again.
                     return Math.Round(newValue, index);

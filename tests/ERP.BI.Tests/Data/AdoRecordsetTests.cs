@@ -32,11 +32,17 @@ namespace ERP.BI.Tests.Data
         }
 
         [Fact]
-        public void AnEmptyRecordSetCannotBeConverted()
+        public void AnEmptyRecordSetGivesAnEmptyTableAndAFirstRowNullTakesLaterValues()
         {
-            ADODB.Recordset empty = DbUtils.GetRecordSet(TestDatabase.ConnectionString, "SELECT Id FROM T_Ledger WHERE Id < 0");
-            Assert.True(empty.EOF);
-            Assert.ThrowsAny<Exception>(() => DbUtils.ConvertToDataTable(empty));
+            const string none = "SELECT Id FROM T_Ledger WHERE Id < 0";
+            DataTable empty = DbUtils.ConvertToDataTable(DbUtils.GetRecordSet(TestDatabase.ConnectionString, none));
+            Assert.Equal("Id", empty.Columns[0].ColumnName);
+            Assert.Empty(empty.Rows);
+            Assert.Empty(DbUtils.ConvertToDataTable(DbUtils.GetRecordSet(TestDatabase.ConnectionString, none), 1, 2).Rows);
+
+            DbUtils.RunCommand("UPDATE T_Ledger SET Item = NULL WHERE Id = 1");
+            DataTable table = DbUtils.ConvertToDataTable(DbUtils.GetRecordSet(TestDatabase.ConnectionString, "SELECT Item FROM T_Ledger ORDER BY Id"));
+            Assert.Equal(new object[] { DBNull.Value, "b" }, new[] { table.Rows[0]["Item"], table.Rows[1]["Item"] });
         }
 
         [Fact]

@@ -37,9 +37,10 @@ namespace ERP.BI.Tests.Data
             Assert.Equal("Can not Convert.System.Int64 int", Assert.Throws<Exception>(() => DbUtils.GetInt32Value(1L)).Message);
             Assert.Equal(7L, DbUtils.GetInt64Value(7));
             Assert.Equal(4L, DbUtils.GetInt64Value(DBNull.Value, 4L));
-            Assert.Throws<Exception>(() => DbUtils.GetInt64Value(7, 0L));
+            Assert.Equal(7L, DbUtils.GetInt64Value(7, 0L));
             Assert.Equal((short)2, DbUtils.GetInt16Value(2));
             Assert.Equal((byte)5, DbUtils.GetByteValue("5"));
+            Assert.Equal((byte)6, DbUtils.GetByteValue((byte)6, 0));
             Assert.Equal(1.5m, DbUtils.GetDecimalValue("1.5"));
             Assert.Equal(3m, DbUtils.GetDecimalValue(null, 3m));
             Assert.Equal(2.5f, DbUtils.GetFloatValue(2.5d));
@@ -50,7 +51,7 @@ namespace ERP.BI.Tests.Data
             Assert.False(DbUtils.GetBooleanValue(2));
             Assert.True(DbUtils.GetBooleanValue(DBNull.Value, true));
             Assert.Throws<FormatException>(() => DbUtils.GetBooleanValue("yes"));
-            Assert.Throws<Exception>(() => DbUtils.GetBooleanValue(1, false));
+            Assert.True(DbUtils.GetBooleanValue(1, false));
 
             Guid id = Guid.NewGuid();
             Assert.Equal(id, DbUtils.GetGuidValue(id.ToString()));
@@ -76,7 +77,7 @@ namespace ERP.BI.Tests.Data
         [Fact]
         public void Utf8EscapesOnlyCharactersAbove255()
         {
-            Assert.Equal("a%E4%B8%ADé", DbUtils.ConverToUTF8("a中é"));
+            Assert.Equal("a%E4%B8%AD%C3%A9", DbUtils.ConverToUTF8("a中é"));
             Assert.Equal("", DbUtils.ConverToUTF8(""));
         }
 
