@@ -47,12 +47,15 @@ namespace Kingdee.ERP.BI.Common.Schedule
         /// <returns></returns>
         public virtual JobEntry GetJob(JobEntry je)
         {
-            int index = -1;
-            if (je != null)
-                index = queue.IndexOf(je);
-            if (index < 0)
-                return null;
-            return (JobEntry)queue[index];
+            lock (this)
+            {
+                int index = -1;
+                if (je != null)
+                    index = queue.IndexOf(je);
+                if (index < 0)
+                    return null;
+                return (JobEntry)queue[index];
+            }
         }
 
         /// <summary>
