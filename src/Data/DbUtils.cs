@@ -39,8 +39,8 @@ namespace Kingdee.ERP.BI.Data
 
             public static DataTable ConvertToDataTable(ADODB.Recordset adoRecordSet)
             {
-                // MoveFirst throws on an empty recordset (BOF and EOF both true), which gives an
-                // empty table.
+                // MoveFirst throws on an empty recordset (BOF and EOF both true), so it is skipped
+                // there and the table has columns but no rows.
                 if (!(adoRecordSet.BOF && adoRecordSet.EOF))
                     adoRecordSet.MoveFirst();
 

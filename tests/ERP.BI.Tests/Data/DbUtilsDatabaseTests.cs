@@ -40,14 +40,12 @@ namespace ERP.BI.Tests.Data
 
             // Closing a reader gives its connection back: a pool of one serves each select in turn.
             string poolOfOne = TestDatabase.ConnectionString + ";Max Pool Size=1;Connect Timeout=3";
-            for (int i = 0; i < 3; i++)
-            {
-                if (i == 1)
-                    DbUtils.RunSelectCommand(poolOfOne, "SELECT Id FROM T_Notes WHERE Id = ?", out reader, DbUtils.MakeInt32InParam("Id", 1));
-                else
-                    DbUtils.RunSelectCommand(poolOfOne, "SELECT Id FROM T_Notes", out reader);
-                reader.Close();
-            }
+            DbUtils.RunSelectCommand(poolOfOne, "SELECT Id FROM T_Notes", out reader);
+            reader.Close();
+            DbUtils.RunSelectCommand(poolOfOne, "SELECT Id FROM T_Notes WHERE Id = ?", out reader, DbUtils.MakeInt32InParam("Id", 1));
+            reader.Close();
+            DbUtils.RunSelectCommand(poolOfOne, "SELECT Id FROM T_Notes", out reader);
+            reader.Close();
         }
 
         [Fact]

@@ -75,7 +75,7 @@ namespace ERP.BI.Tests.Data
         }
 
         [Fact]
-        public void Utf8EscapesOnlyCharactersAbove255()
+        public void Utf8EscapesEveryNonAsciiCharacter()
         {
             Assert.Equal("a%E4%B8%AD%C3%A9", DbUtils.ConverToUTF8("a中é"));
             Assert.Equal("", DbUtils.ConverToUTF8(""));
