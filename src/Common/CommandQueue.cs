@@ -13,14 +13,14 @@ namespace Kingdee.ERP.BI.Common
 		/// The queue is not exposed for adding items, so a CommandQueue only gains contents by
 		/// cloning another one.
 		/// </summary>
-		private Queue m_queque;
+		private Queue m_queue;
 
 		/// <summary>
 		/// 构造函数
 		/// </summary>
 		public CommandQueue()
 		{
-			m_queque = new Queue();
+			m_queue = new Queue();
 		}
 
 		/// <summary>
@@ -30,19 +30,19 @@ namespace Kingdee.ERP.BI.Common
 		public CommandQueue(CommandQueue queue)
 			: this()
 		{
-			m_queque = (Queue)queue.m_queque.Clone();
+			m_queue = (Queue)queue.m_queue.Clone();
 		}
 
 		#region Properties
 		public int Count
 		{
-			get { return m_queque.Count;}
+			get { return m_queue.Count;}
 		}
 		#endregion
 
 		public void Clear()
 		{
-			m_queque.Clear();
+			m_queue.Clear();
 		}
 
 		public CommandQueue Clone()
@@ -56,18 +56,18 @@ namespace Kingdee.ERP.BI.Common
 		/// </summary>
 		public bool Contains(ICommand command)
 		{
-			return m_queque.Contains(command);
+			return m_queue.Contains(command);
 		}
 
 		public void CopyTo(Array array, int index)
 		{
-			m_queque.CopyTo(array,index);
+			m_queue.CopyTo(array,index);
 		}
 
 		#region IEnumerable Members
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return m_queque.GetEnumerator();
+			return m_queue.GetEnumerator();
 		}
 		#endregion
 
@@ -84,13 +84,13 @@ namespace Kingdee.ERP.BI.Common
 
 		bool ICollection.IsSynchronized
 		{
-			get { return m_queque.IsSynchronized;}
+			get { return m_queue.IsSynchronized;}
 		}
 
 
 		object ICollection.SyncRoot
 		{
-			get { return m_queque.SyncRoot;}
+			get { return m_queue.SyncRoot;}
 		}
 		#endregion
 	}

@@ -412,7 +412,7 @@ namespace Kingdee.ERP.BI.Data
             string sql = "SELECT COUNT(*) FROM {0} WHERE  1=1";
             SetConnectoin(connectionInfo);
             object count;
-            string binString = string.Format(sql, TableName);
+            string commandText = string.Format(sql, TableName);
             // The schema is read once and reused for every field check, instead of querying once
             // per name.
             DataTable schemaTable = SchemaTable;
@@ -422,16 +422,16 @@ namespace Kingdee.ERP.BI.Data
             OleDbParameter[] param = new OleDbParameter[fieldNames.Length];
             for (int i = 0; i < fieldNames.Length; i++)
             {
-                binString += " AND ";
-                binString += GetCheckedFieldName(schemaTable, fieldNames[i]);
-                binString += " = ?";
+                commandText += " AND ";
+                commandText += GetCheckedFieldName(schemaTable, fieldNames[i]);
+                commandText += " = ?";
                 param[i] = new OleDbParameter("@fieldValue" + i, OleDbType.VarWChar, 2000);
                 // A null value is compared as an empty string, not as NULL. A NULL column
                 // therefore never matches it.
                 param[i].Value = fieldValues[i] ?? string.Empty;
             }
 
-            try { count = DbUtils.RunScalarCommand(binString, param); }
+            try { count = DbUtils.RunScalarCommand(commandText, param); }
             catch (Exception e) { throw new BaseDBException(e.Message); }
             return DbUtils.GetInt32Value(count) > 0 ? true : false;
         }
@@ -641,7 +641,7 @@ namespace Kingdee.ERP.BI.Data
         protected virtual IDbCommand GetSelectCommand(IDbConnection conn)
         {
             IDbCommand dbCommand = conn.CreateCommand();
-            dbCommand.CommandText = GeneratetSelectSqlString();
+            dbCommand.CommandText = GenerateSelectSqlString();
             dbCommand.CommandType = CommandType.Text;
             return dbCommand;
         }
@@ -680,7 +680,7 @@ namespace Kingdee.ERP.BI.Data
         /// 自动生成Select语句
         /// </summary>
         /// <returns>生成语句</returns>
-        private string GeneratetSelectSqlString()
+        private string GenerateSelectSqlString()
         {
             // The column list comes from the database schema, not from the caller's DataTable.
             // Example: columns Id and Name in table T give "SELECT Id, Name FROM T ". The adapter

@@ -16,10 +16,10 @@ namespace Kingdee.ERP.BI.Data
         public static string SET_ISOLATION_SQL = "SET TRANSACTION ISOLATION LEVEL READ COMMITTED";
         
         private static string _connectionString;
-        public static ADODB.Recordset GetRecordSet(string m_ConnString,string strSql)
+        public static ADODB.Recordset GetRecordSet(string connectionString,string strSql)
             {
                 ADODB.ConnectionClass conn = new ADODB.ConnectionClass();
-                conn.ConnectionString = m_ConnString;
+                conn.ConnectionString = connectionString;
                 conn.Mode = ADODB.ConnectModeEnum.adModeRead;
                 // The connection timeout is in seconds.
                 conn.ConnectionTimeout = 100;
@@ -28,7 +28,7 @@ namespace Kingdee.ERP.BI.Data
                 conn.CursorLocation=ADODB.CursorLocationEnum.adUseClient;//设置客户端指针模式,确保查询后返回客户端带有结果集的完整连接对象
                 // The connection is never closed here; the returned recordset keeps it alive and
                 // the caller is responsible for it.
-                conn.Open(m_ConnString,"","", 0);//打开
+                conn.Open(connectionString,"","", 0);//打开
                 
                 ADODB.Recordset rcSet;
                 object rcObj;
@@ -1093,24 +1093,24 @@ namespace Kingdee.ERP.BI.Data
 
         public static void RunCommand(string connectionString, string commandString, params IDbDataParameter[] prams)
         {
-            IDbCommand selectCommand;
+            IDbCommand command;
             OleDbConnection dbConnection = GetConnection(connectionString);
             try
             {
-                selectCommand = new OleDbCommand(commandString, dbConnection);
-                selectCommand.CommandTimeout = 0;
+                command = new OleDbCommand(commandString, dbConnection);
+                command.CommandTimeout = 0;
                 if (prams != null)
                 {
                     foreach (IDbDataParameter sprm in prams)
-                        selectCommand.Parameters.Add(sprm);
+                        command.Parameters.Add(sprm);
                 }
 
-                if (selectCommand.Connection.State != ConnectionState.Open)
-                    selectCommand.Connection.Open();
+                if (command.Connection.State != ConnectionState.Open)
+                    command.Connection.Open();
                 // The command is disposed only on success; on failure only the connection is
                 // disposed in finally.
-                selectCommand.ExecuteNonQuery();
-                selectCommand.Dispose();
+                command.ExecuteNonQuery();
+                command.Dispose();
             }
             finally
             {
@@ -1138,23 +1138,23 @@ namespace Kingdee.ERP.BI.Data
         /// <returns></returns>
         public static object RunScalarCommand(string connectionString, string commandString, params IDbDataParameter[] prams)
         {
-            IDbCommand selectCommand;
+            IDbCommand command;
             OleDbConnection dbConnection = GetConnection(connectionString);
             try
             {
-                selectCommand = new OleDbCommand(commandString, dbConnection);
-                selectCommand.CommandTimeout = 0;
+                command = new OleDbCommand(commandString, dbConnection);
+                command.CommandTimeout = 0;
                 if (prams != null)
                 {
                     foreach (IDbDataParameter sprm in prams)
-                        selectCommand.Parameters.Add(sprm);
+                        command.Parameters.Add(sprm);
                 }
 
-                if (selectCommand.Connection.State != ConnectionState.Open)
-                    selectCommand.Connection.Open();
+                if (command.Connection.State != ConnectionState.Open)
+                    command.Connection.Open();
                 // The scalar is returned before the finally disposes the connection; a null result
                 // means no rows, DBNull means a null first cell.
-                return selectCommand.ExecuteScalar();
+                return command.ExecuteScalar();
             }
             finally
             {

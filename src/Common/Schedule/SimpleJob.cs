@@ -25,16 +25,16 @@ namespace Kingdee.ERP.BI.Common.Schedule
             // OpenOrCreate keeps the existing content, and the Seek to the end makes each call
             // append.
             FileStream fs = new FileStream(@"e:\log.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite);
-            StreamWriter m_streamWriter = new StreamWriter(fs);
-            m_streamWriter.BaseStream.Seek(0, SeekOrigin.End);
+            StreamWriter streamWriter = new StreamWriter(fs);
+            streamWriter.BaseStream.Seek(0, SeekOrigin.End);
  
             // Write out a timestamp followed by the passed in strings...
-            m_streamWriter.Write("\n日志项 : ");
-            m_streamWriter.Write("{0} {1} \n\n", DateTime.Now.ToLongTimeString(), DateTime.Now.ToLongDateString() );
-            m_streamWriter.Write(input + "\n");
-            m_streamWriter.Write("------------------------------------\n");
-            m_streamWriter.Flush();
-            m_streamWriter.Close();
+            streamWriter.Write("\n日志项 : ");
+            streamWriter.Write("{0} {1} \n\n", DateTime.Now.ToLongTimeString(), DateTime.Now.ToLongDateString() );
+            streamWriter.Write(input + "\n");
+            streamWriter.Write("------------------------------------\n");
+            streamWriter.Flush();
+            streamWriter.Close();
         }
 
 	}
