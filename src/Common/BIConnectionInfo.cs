@@ -48,7 +48,7 @@ namespace Kingdee.ERP.BI.Common
 				_strconnection=ConnectionString.Split(';');
 			for(int i=0;i<_strconnection.Length;i++)
 			{
-				string str=(string)_strconnection[i];
+				string str=_strconnection[i];
 				string[] strList=str.Split('=');
 				if (strList.Length==2 && strList[0]==strKey)
 					return strList[1];

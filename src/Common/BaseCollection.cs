@@ -100,10 +100,8 @@ namespace Kingdee.ERP.BI.Common
 			if(data==null)
 				throw new ArgumentException("data");
 
-			// The Clone result is overwritten at once by Copy; the collection ends up owning a
-			// full copy of schema and rows, so later changes to the source table do not reach it.
-			m_data = data.Clone();
-
+			// The collection owns a full copy of schema and rows, so later changes to the source
+			// table do not reach it.
 			m_data = data.Copy();
 		}
 		

@@ -26,7 +26,7 @@ namespace Kingdee.ERP.BI.Common
                  ResourceManager manager = new ResourceManager(typeInfoClass);
                  return manager.GetString(resourcename,cInfo);
              }
-             catch (Exception ex)
+             catch (Exception)
              { 
                  return "";
              }
@@ -81,7 +81,7 @@ namespace Kingdee.ERP.BI.Common
                  ResourceManager manager = new ResourceManager(typeInfoClass);
                  return manager.GetString(resourcename, cInfo);
              }
-             catch (Exception ex)
+             catch (Exception)
              {
                  return "";
              }

@@ -435,7 +435,6 @@ namespace Kingdee.ERP.BI.Data
             // Only null, DBNull or bool are accepted; anything else throws ArgumentException.
             bool isNull = false;
             bool b = true;
-            isNull = false;
             if (value == null || value is DBNull)
                 isNull = true;
             else if (value is bool)
@@ -1472,13 +1471,10 @@ namespace Kingdee.ERP.BI.Data
 
                     foreach (byte b in bts)
                     {
-                        int i1 = (int)b;
-                        // A byte is never negative in C#, so this adjustment never applies.
-                        if (i1 < 0) i1 = i1 + 256;
                         // "X" drops leading zeros, so a byte below 0x10 gives a single hex digit;
                         // UTF-8 bytes for characters above 127 are always 0x80 or higher, so here
                         // each escape is two digits, e.g. 中 becomes %E4%B8%AD.
-                        builder.Append("%" + i1.ToString("X"));
+                        builder.Append("%" + b.ToString("X"));
                     }
                 }
             }

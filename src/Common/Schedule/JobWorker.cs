@@ -41,7 +41,6 @@ namespace Kingdee.ERP.BI.Common.Schedule
 							// The flag is set before the job runs and cleared in the finally
 							// block, so it is reset even when the job throws.
 							jobEntry.Active=true;
-							IScheduledJob job = null;
 							LocalDataStoreSlot theSlot = Thread.GetNamedDataSlot("ConnectionString");
 							// Throws TypeLoadException when the class cannot be created. That case
 							// is recorded but the job is not saved back, unlike the other

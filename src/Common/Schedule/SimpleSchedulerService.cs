@@ -86,7 +86,7 @@ namespace Kingdee.ERP.BI.Common.Schedule
 		
 		public virtual void RemoveJob(JobEntry je)
 		{
-            JobEntryFactory.Delete(je); ;	
+            JobEntryFactory.Delete(je);	
 		}
 		
 		public virtual void UpdateJob(JobEntry je)

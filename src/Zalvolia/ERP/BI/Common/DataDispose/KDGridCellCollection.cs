@@ -77,7 +77,7 @@ namespace Zalvolia.ERP.BI.Common.DataDispose
 		/// </summary>
 		public KDGridCellCollection():base()
 		{
-			_arrayList = new ArrayList();;
+			_arrayList = new ArrayList();
 		}
 
 		#region ICollection Members
